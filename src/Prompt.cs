@@ -89,6 +89,15 @@ namespace Tutorial
 				{
 					components.Dispose();
 				}
+				// Closing the player stops the narration and releases it with the panel.
+				if(wplayer != null)
+				{
+					try
+					{
+						wplayer.close();
+					}
+					catch{};
+				}
 			}
 			base.Dispose( disposing );
 		}
@@ -390,6 +399,7 @@ namespace Tutorial
 					try
 					{
 
+						wplayer.settings.volume = volume;
 						wplayer.URL = "http://www.vendor-site.example/products/photo-to-cartoon/tutorial/audio/6/"+type.ToString()+".mp3";
 						
 						wplayer.controls.play(); 

@@ -1,6 +1,7 @@
 // Stand-in for Windows Media Player's COM interop (WMPLib), a Windows host program that is not to
 // be had here. It is not a media player: it keeps what it is given, fetches nothing, and prints
-// "play <URL>" and "stop" to standard output so that a run shows which clip is asked for and when.
+// "play <URL>", "stop" and "close" to standard output so that a run shows which clip is asked for
+// and when.
 using System;
 
 namespace WMPLib
@@ -11,6 +12,7 @@ namespace WMPLib
 		bool windowlessVideo { get; set; }
 		Settings settings { get; }
 		Controls controls { get; }
+		void close();
 	}
 
 	public class Settings
@@ -52,5 +54,10 @@ namespace WMPLib
 		public bool windowlessVideo { get; set; }
 		public Settings settings { get { return playerSettings; } }
 		public Controls controls { get { return playerControls; } }
+
+		public void close()
+		{
+			Console.WriteLine("close");
+		}
 	}
 }

@@ -92,6 +92,12 @@ namespace Tutorial.Tests
 			Button(prompt).PerformClick();
 			Assert.False(prompt.Visible);
 			Assert.Equal("stop" + Environment.NewLine, Take());
+
+			// Closing the hosting form while a step plays closes the player.
+			Show(prompt, 4);
+			Take();
+			form.Close();
+			Assert.Equal("close" + Environment.NewLine, Take());
 		}
 
 		[Fact]
@@ -127,6 +133,7 @@ namespace Tutorial.Tests
 			prompt.SetSound(true, 80);
 			Assert.Equal(80, prompt.wplayer.settings.volume);
 			Assert.Equal("", Take());
+			Assert.Equal(80, Show(new Prompt(), 9).wplayer.settings.volume);
 
 			new Prompt().SetSound(false, 100);
 			prompt.wplayer.URL = "";
